@@ -48,7 +48,7 @@ public class LanguageManager : MonoBehaviour
                 {
                     texts[i].EnglishText = tdc.DataArray[j].English;
                     texts[i].EnglishText = texts[i].EnglishText.Replace("<t>", "\t");
-                    texts[i].PolishText = tdc.DataArray[j].English;
+                    texts[i].PolishText = tdc.DataArray[j].Polish;
                     texts[i].PolishText = texts[i].PolishText.Replace("<t>", "\t");
                 }
             }
@@ -64,7 +64,7 @@ public class LanguageManager : MonoBehaviour
             {
                  li.EnglishText = tdc.DataArray[i].English;
                 li.EnglishText = li.EnglishText.Replace("<t>", "\t");
-                li.PolishText = tdc.DataArray[i].English;
+                li.PolishText = tdc.DataArray[i].Polish;
                 li.PolishText = li.PolishText.Replace("<t>", "\t");
                 li.SetLanguage(currentLanguage);
             }

@@ -1,0 +1,5 @@
+public class BalanceData
+{
+    public string Key;
+    public string Val;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BalanceDataController : MonoBehaviour
+{
+    public BalanceData[] DataArray;
+}

@@ -1,0 +1,6 @@
+public class TextsData
+{
+    public string Id;
+    public string English;
+    public string Polish;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TextsDataController : MonoBehaviour
+{
+    public TextsData[] DataArray;
+}
