@@ -6,7 +6,7 @@ namespace UnityEngine;
 
 public class GameObject : Object
 {
-    private readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new List<Component>();
 
     public GameObject(string name)
     {
@@ -38,7 +38,7 @@ public class GameObject : Object
     // Calls the method, private or public, on every MonoBehaviour of this object.
     public void SendMessage(string methodName, object value = null)
     {
-        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
+        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
         {
             MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, value == null ? null : new[] { value }, null);
@@ -53,7 +53,7 @@ public class GameObject : Object
             return;
         }
         SendMessage(methodName, value);
-        foreach (Transform child in transform.Cast<Transform>().ToArray())
+        foreach (Transform child in transform)
         {
             child.gameObject.BroadcastMessage(methodName, value);
         }

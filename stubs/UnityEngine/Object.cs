@@ -35,7 +35,7 @@ public class Component : Object
         {
             return new T[0];
         }
-        IEnumerable<T> found = new[] { GetComponent<T>() }.Where(component => component != null);
+        IEnumerable<T> found = gameObject.components.OfType<T>();
         foreach (Transform child in transform)
         {
             found = found.Concat(child.GetComponentsInChildren<T>(includeInactive));
