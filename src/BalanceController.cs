@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class BalanceController : MonoBehaviour
 {
@@ -55,7 +56,7 @@ public class BalanceController : MonoBehaviour
             switch (data.Key)
             {
                 case "MicrophoneVolumeScale":
-                    MicrophoneVolumeScale = float.Parse(data.Val);
+                    MicrophoneVolumeScale = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "MaxStat":
                     MaxStat = int.Parse(data.Val);
@@ -70,22 +71,22 @@ public class BalanceController : MonoBehaviour
                     Locations = data.Val.Split(',');
                     break;
                 case "GameWinOffset":
-                    GameWinOffset = float.Parse(data.Val);
+                    GameWinOffset = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "GameMaxFillPercent":
-                    GameMaxFillPercent = float.Parse(data.Val);
+                    GameMaxFillPercent = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "GameMinFillPercent":
-                    GameMinFillPercent = float.Parse(data.Val);
+                    GameMinFillPercent = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "GameMaxSpeed":
-                    GameMaxSpeed = float.Parse(data.Val);
+                    GameMaxSpeed = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "GameMinSpeed":
-                    GameMinSpeed = float.Parse(data.Val);
+                    GameMinSpeed = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "GameDistanceBetweenParts":
-                    GameDistanceBetweenParts = float.Parse(data.Val);
+                    GameDistanceBetweenParts = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "Version":
                     Version = int.Parse(data.Val);
@@ -94,16 +95,16 @@ public class BalanceController : MonoBehaviour
                     GameMaxFail = int.Parse(data.Val);
                     break;
                 case "VolumeInitialCooldown":
-                    VolumeInitialCooldown = float.Parse(data.Val);
+                    VolumeInitialCooldown = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "VolumeCooldown":
-                    VolumeCooldown = float.Parse(data.Val);
+                    VolumeCooldown = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "VolumeMultiplier":
-                    VolumeMultiplier = float.Parse(data.Val);
+                    VolumeMultiplier = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
                 case "TimerSeconds":
-                    TimerSeconds = float.Parse(data.Val);
+                    TimerSeconds = float.Parse(data.Val, CultureInfo.InvariantCulture);
                     break;
             }
         }

@@ -61,7 +61,7 @@ public class MicrophoneController : MonoBehaviour
 
     void InitMic()
     {
-        if (device == null)
+        if (device == null && Microphone.devices.Length > 0)
         {
             device = Microphone.devices[0];
         }

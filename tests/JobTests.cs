@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,6 +9,7 @@ using Xunit;
 public class JobTests : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
+    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     public JobTests()
     {
@@ -19,6 +21,7 @@ public class JobTests : IDisposable
     public void Dispose()
     {
         Directory.Delete(folder, true);
+        CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]
@@ -120,6 +123,16 @@ public class JobTests : IDisposable
     }
 
     [Fact]
+    public void MicrophoneOnAMachineWithNoRecordingDeviceShowsNoLevel()
+    {
+        Scene scene = new Scene();
+        scene.Press("MicButton");
+        scene.Wait(BalanceController.Instance.VolumeInitialCooldown + 0.1f);
+        Assert.Equal(0, scene.Find("Volume").GetComponent<Image>().fillAmount);
+        Assert.Null(scene.Find("Popup"));
+    }
+
+    [Fact]
     public void KeypadTakesUpToFourDigitsAndOpensThatScriptPage()
     {
         Scene scene = new Scene();
@@ -188,7 +201,9 @@ public class JobTests : IDisposable
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Sheets", sheet), Path.Combine(server, sheet));
         }
         string url = new Uri(server + "/").AbsoluteUri;
+        CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
         new Scene(url);
+        Assert.Equal(0.8f, BalanceController.Instance.GameMaxFillPercent);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Texts.tsv")));
         File.WriteAllText(Path.Combine(server, "Texts.tsv"), "Id\tEnglish\tPolish\nMenu\tSettings\tUstawienia\n");
         File.WriteAllText(Path.Combine(server, "Balance.tsv"), "Key\tVal\nGameMaxFail\t5\n");

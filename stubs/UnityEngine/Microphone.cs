@@ -1,5 +1,6 @@
 // Stand-in for Unity's Microphone: its one device records the 16-bit PCM WAV file named by the environment
-// variable MICROPHONE_WAV, looped, and silence where none is named. Time is Unity's Time, advanced by the host.
+// variable MICROPHONE_WAV, looped; where none is named the machine has no recording device. Time is Unity's Time,
+// advanced by the host.
 using System.Text;
 
 namespace UnityEngine;
@@ -11,19 +12,22 @@ public static class Microphone
     private static AudioClip clip;
     private static int clipSamples;
 
-    public static string[] devices => new[] { "MICROPHONE_WAV" };
+    private static string path => Environment.GetEnvironmentVariable("MICROPHONE_WAV");
 
+    public static string[] devices => string.IsNullOrEmpty(path) ? new string[0] : new[] { "MICROPHONE_WAV" };
+
+    // A null device name is the default device; with no device nothing records and no clip is returned.
     public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
     {
-        clip = new AudioClip { frequency = frequency };
-        string path = Environment.GetEnvironmentVariable("MICROPHONE_WAV");
-        if (!string.IsNullOrEmpty(path))
+        recording = devices.Length > 0;
+        if (!recording)
         {
-            ReadWav(File.ReadAllBytes(path), clip);
+            return null;
         }
+        clip = new AudioClip { frequency = frequency };
+        ReadWav(File.ReadAllBytes(path), clip);
         clipSamples = lengthSec * frequency;
         startTime = Time.time;
-        recording = true;
         return clip;
     }
 
