@@ -28,8 +28,7 @@ public class OptionsController : MonoBehaviour
 
     public void SetLanguage(int languageId)
     {
-        LanguageManager.LANGUAGE lang = (LanguageManager.LANGUAGE)languageId;
-        SetLanguage(lang);
+        SetLanguage((LanguageManager.LANGUAGE)languageId);
     }
     public void SetLanguage(LanguageManager.LANGUAGE language)
     {
